@@ -1,0 +1,10 @@
+using Rentetor.Tools.Tables;
+using UnityEngine;
+
+namespace Rentetor.ValleLia.Characters
+{
+	[CreateAssetMenu(fileName = "CharacterLocalizedTextTable", menuName = "ValleLia/Characters/CharacterLocalizedTextTable")]
+	public class CharacterLocalizedTextTable : ListValueTextTable<CharacterSheet, CharacterList>
+	{
+	}
+}
