@@ -1,0 +1,35 @@
+// The start: plays Unity's part, building one scene from data and printing what the screens show.
+using System;
+using System.Collections.Generic;
+using Rentetor.ValleLia.Characteristics;
+using Rentetor.ValleLia.Characters;
+using static Scene;
+
+UnityEngine.Random.InitState(7);
+
+var health = Asset<Characteristic>("Health");
+var movement = Asset<Characteristic>("Movement");
+var commonStats = Asset<Stats>("CommonStats");
+Item(commonStats, "_values._pairs", ("Key", health), ("Value", 10));
+Item(commonStats, "_values._pairs", ("Key", movement), ("Value", 4));
+var knightStats = Asset<Stats>("KnightStats");
+Item(knightStats, "_values._pairs", ("Key", health), ("Value", 14));
+
+CharacterSheet Sheet(string id, string displayName, string prefix, Stats overridden = null, string narrationId = null) =>
+	Asset<CharacterSheet>(id, ("_localizedDisplayName._text", displayName), ("_prefix", prefix),
+		("_commonStats", commonStats), ("_overridenStats", overridden), ("_narrationId", narrationId));
+
+var roster = Asset<CharacterList>("Roster", ("_value", new List<CharacterSheet>
+{
+	Sheet("SirAldric", "Sir Aldric", "knight", knightStats, "Aldric"),
+	Sheet("Mira", "Mira", "archer"),
+	Sheet("Tobias", "Tobias", "mage"),
+}));
+
+Console.WriteLine("== Roster");
+foreach (var sheet in roster.GetValue)
+{
+	Console.WriteLine($"{sheet.UniqueId} ({sheet.NarrationId}): {sheet.DisplayName}, health {sheet.GetValue(health, null)}, movement {sheet.GetValue(movement, null)}");
+}
+roster.TryGetSheetWeakId("sir ALD", out var found);
+Console.WriteLine($"Loose id \"sir ALD\" finds {found.DisplayName}");
