@@ -3,6 +3,8 @@ using System;
 using System.Collections.Generic;
 using Rentetor.ValleLia.Characteristics;
 using Rentetor.ValleLia.Characters;
+using UnityEngine;
+using Values;
 using static Scene;
 
 UnityEngine.Random.InitState(7);
@@ -33,3 +35,23 @@ foreach (var sheet in roster.GetValue)
 }
 roster.TryGetSheetWeakId("sir ALD", out var found);
 Console.WriteLine($"Loose id \"sir ALD\" finds {found.DisplayName}");
+
+Console.WriteLine("== Overview");
+var current = Asset<CharacterReference>("CurrentCharacter");
+var hasCharacter = Asset<HasCharacterReferenceCondition>("HasCharacter", ("_reference", current));
+Console.WriteLine($"Has a character: {hasCharacter.IsValid()}");
+var overview = new GameObject("Overview");
+overview.SetActive(false);
+Component<CharacterListOverviewStateController>(overview, ("_reference", current), ("_list", roster), ("_cycleDelay", new FloatValueRef(1f)));
+overview.SetActive(true);
+for (int cycle = 0; cycle < 4; cycle++)
+{
+	Console.WriteLine($"Overview shows {current.Object.DisplayName}");
+	MonoBehaviour.RunFrame(0.5f);
+	MonoBehaviour.RunFrame(0.5f);
+}
+var picked = roster.GetValue[1];
+current.RegisterObject(picked, true);
+for (int frame = 0; frame < 4; frame++) MonoBehaviour.RunFrame(0.5f);
+Console.WriteLine($"Player picks {picked.DisplayName}; after 2 s the overview still shows {current.Object.DisplayName}");
+Console.WriteLine($"Has a character: {hasCharacter.IsValid()}");
