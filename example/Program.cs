@@ -55,3 +55,29 @@ current.RegisterObject(picked, true);
 for (int frame = 0; frame < 4; frame++) MonoBehaviour.RunFrame(0.5f);
 Console.WriteLine($"Player picks {picked.DisplayName}; after 2 s the overview still shows {current.Object.DisplayName}");
 Console.WriteLine($"Has a character: {hasCharacter.IsValid()}");
+
+Console.WriteLine("== Idle animation");
+var selected = picked;
+foreach (var sheet in roster.GetValue)
+{
+	var idle = new MsAnimation("Idle");
+	idle.OrientedAnims.Add(new OrientedMsAnimation("front"));
+	for (int i = 0; i < 3; i++) idle.OrientedAnims[0].Sprites.Add(new Sprite { name = $"{sheet.Prefix}_idle_{i}" });
+	Asset<CharacterAnimationsTable>(sheet.Prefix + "CharacterAnimationsTable", ("_character", sheet.UniqueId), ("_anims", new List<MsAnimation> { idle }));
+}
+var loading = roster.LoadAnimationTables();
+while (loading.MoveNext()) { }
+var stage = new GameObject("Stage");
+stage.SetActive(false);
+var spriteRenderer = Component<SpriteRenderer>(stage);
+var animPlayer = Component<CharacterAnimPlayer>(stage, ("_renderer", spriteRenderer));
+stage.SetActive(true);
+var idleAnim = CharacterAnimationsTable.LoadAsync(selected.Prefix).WaitForCompletion().GetAnim("idle").GetOrientedAnim("front", true);
+animPlayer.Loop(idleAnim, false);
+animPlayer.InitTick();
+for (int tick = 0; tick < 4; tick++)
+{
+	Console.WriteLine($"Tick {tick}: {spriteRenderer.sprite.name}");
+	MonoBehaviour.RunFrame(Rentetor.Tools.Tick.FrameDuration);
+}
+animPlayer.StopTick();
