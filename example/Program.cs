@@ -1,6 +1,8 @@
 // The start: plays Unity's part, building one scene from data and printing what the screens show.
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using Rentetor.ValleLia.Abilities;
 using Rentetor.ValleLia.Characteristics;
 using Rentetor.ValleLia.Characters;
 using UnityEngine;
@@ -81,3 +83,22 @@ for (int tick = 0; tick < 4; tick++)
 	MonoBehaviour.RunFrame(Rentetor.Tools.Tick.FrameDuration);
 }
 animPlayer.StopTick();
+
+Console.WriteLine("== Level-up choices at level 3");
+List<Ability> Skills(params string[] ids) => ids.Select(id => Asset<Ability>(id)).ToList();
+var volleyChain = Skills("Volley", "PiercingVolley", "ArrowRain");
+var chains = Asset<AbilityDependencyChainsTable>("Chains");
+Item(chains, "_chains", ("_abilities", volleyChain));
+var archery = Asset<AbilityPool>("ArcheryPool", ("_abilities", Skills("QuickShot", "LongShot").Append(volleyChain[0]).ToList()));
+var survival = Asset<AbilityPool>("SurvivalPool", ("_abilities", Skills("Camouflage", "Trapper")));
+var mastery = Asset<AbilityPool>("MasteryPool", ("_abilities", Skills("Deadeye", "Windwalker")));
+var levelThree = Asset<LevelAbilityPoolsOverride>("Level3", ("_level", 3), ("_pools", new List<AbilityPool> { mastery }));
+var poolsTable = Asset<CharacterAbilityPoolsTable>("CharacterPools");
+Item(poolsTable, "_entries._pairs", ("Key", selected), ("Value", Asset<AbilityPools>("MiraPools",
+	("_pools", new List<AbilityPool> { archery, survival }), ("_overrides", new List<LevelAbilityPoolsOverride> { levelThree }))));
+var owned = new List<Ability> { volleyChain[0] };
+var choices = new List<LevelUpPick>();
+poolsTable.GetAbilityPools(selected).FillChoices(3, owned, chains, 3, new Dictionary<AbilityPool, int>(),
+	Asset<WeightModifierPerLevel>("LevelWeights"), new List<Ability>(), choices, out _);
+Console.WriteLine($"{selected.DisplayName} owns {owned[0].UniqueId}");
+foreach (var choice in choices) Console.WriteLine($"{choice.ability.UniqueId} from {choice.pool}{(choice.isOverride ? " (level 3 override)" : "")}");
