@@ -5,6 +5,7 @@ using System.Linq;
 using Rentetor.ValleLia.Abilities;
 using Rentetor.ValleLia.Characteristics;
 using Rentetor.ValleLia.Characters;
+using Rentetor.ValleLia.Weapons;
 using UnityEngine;
 using Values;
 using static Scene;
@@ -102,3 +103,18 @@ poolsTable.GetAbilityPools(selected).FillChoices(3, owned, chains, 3, new Dictio
 	Asset<WeightModifierPerLevel>("LevelWeights"), new List<Ability>(), choices, out _);
 Console.WriteLine($"{selected.DisplayName} owns {owned[0].UniqueId}");
 foreach (var choice in choices) Console.WriteLine($"{choice.ability.UniqueId} from {choice.pool}{(choice.isOverride ? " (level 3 override)" : "")}");
+
+Console.WriteLine("== Starting kit 1");
+var (bows, blades, knives) = (Asset<WeaponSystem>("Bow"), Asset<WeaponSystem>("Blade"), Asset<WeaponSystem>("Knife"));
+List<WeaponSheet> Weapons(params (string id, WeaponSystem system)[] weapons) => weapons.Select(w => Asset<WeaponSheet>(w.id, ("_system", w.system))).ToList();
+StartingKit Kit(string name, List<WeaponSheet> weapons, List<Ability> abilities) => new() { kitName = name, weapons = weapons, abilities = abilities };
+var configs = Asset<CharacterStartingConfigurationsTable>("StartingConfigurations",
+	("_commonConfig", Kit("Common", Weapons(("Dagger", knives)), new List<Ability>())), ("_debugAdditionalConfig", Kit("Debug", new(), new())));
+var kits = new List<StartingKit> { Kit("Hunter", Weapons(("Longbow", bows)), volleyChain.Take(1).ToList()), Kit("Skirmisher", Weapons(("Shortbow", bows), ("Sabre", blades)), Skills("Feint")) };
+Item(configs, "_entries._pairs", ("Key", selected), ("Value", new CharacterStartingConfiguration { kits = kits }));
+var weaponMastery = Asset<WeaponMasteryTable>("WeaponMastery", ("_common", new List<WeaponSystem> { knives }));
+Item(weaponMastery, "_sheets._pairs", ("Key", selected), ("Value", new List<WeaponSystem> { bows }));
+Item(weaponMastery, "_abilities._pairs", ("Key", Asset<Ability>("Duelist")), ("Value", new List<WeaponSystem> { blades }));
+var kit = configs.GetConfig(selected, 1);
+Console.WriteLine($"{kit.kitName}: weapons {string.Join(", ", kit.weapons.Select(w => w.name))}; abilities {string.Join(", ", kit.abilities.Select(a => a.UniqueId))}");
+foreach (var weapon in kit.weapons) Console.WriteLine($"{weapon.name} ({weapon.System.name}): {(weaponMastery.CanUse(weapon, selected, kit.abilities) ? "can use" : "cannot use")}");

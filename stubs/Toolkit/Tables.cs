@@ -26,3 +26,18 @@ namespace Rentetor.Tools.Tables.Generic
 		}
 	}
 }
+
+namespace Rentetor.Tools.Tables
+{
+	/// <summary> Maps an id to a localized text, with a default text. </summary>
+	public class IdTextTable : Generic.AssetTable<string, Localization.LocalizedStringHandler>
+	{
+		[SerializeField] private Localization.LocalizedStringHandler _fallBack;
+
+		public bool TryGetFallBack(string id, out Localization.LocalizedStringHandler text)
+		{
+			text = _fallBack;
+			return text?.GetLocalizedString(false) != null;
+		}
+	}
+}
