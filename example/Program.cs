@@ -4,7 +4,11 @@ using System.Collections.Generic;
 using System.Linq;
 using Rentetor.ValleLia.Abilities;
 using Rentetor.ValleLia.Characteristics;
+using Rentetor.Tools;
+using Rentetor.Tools.GUI;
+using Rentetor.Tools.ValueTarget;
 using Rentetor.ValleLia.Characters;
+using Rentetor.ValleLia.Characters.UI;
 using Rentetor.ValleLia.Weapons;
 using UnityEngine;
 using Values;
@@ -59,8 +63,46 @@ for (int frame = 0; frame < 4; frame++) MonoBehaviour.RunFrame(0.5f);
 Console.WriteLine($"Player picks {picked.DisplayName}; after 2 s the overview still shows {current.Object.DisplayName}");
 Console.WriteLine($"Has a character: {hasCharacter.IsValid()}");
 
+Console.WriteLine("== Selection screen");
+var selection = Asset<CharacterReference>("SelectedCharacter");
+var rowPrefab = new GameObject("CharacterRow");
+rowPrefab.SetActive(false);
+var rowButton = Component<LButton>(rowPrefab);
+var (rowText, rowSelected) = (Component<RentetorText>(rowPrefab), Component<BoolTarget>(rowPrefab));
+var rowView = Component<CharacterSheetUI>(rowPrefab, ("_elements", new List<SelectableUiElement<CharacterSheet>>
+{
+	Component<CharacterSheetNameView>(rowPrefab, ("_text", rowText)),
+	Component<CharacterSheetSelectorView>(rowPrefab, ("_selectedReference", selection), ("_button", rowButton), ("_isSelected", rowSelected)),
+}));
+var rowItem = Component<CharacterSelectorItem>(rowPrefab, ("_view", rowView), ("_button", rowButton));
+var selectionScreen = new GameObject("SelectionScreen");
+selectionScreen.SetActive(false);
+Component<CharacterSelector>(selectionScreen, ("_selectedCharacter", selection), ("_availableCharacters", roster), ("_pooler._prefab", rowItem));
+selectionScreen.SetActive(true);
+var rows = Enumerable.Range(0, selectionScreen.transform.childCount).Select(i => selectionScreen.transform.GetChild(i).gameObject).ToList();
+foreach (var row in rows) Console.WriteLine($"Row: {row.GetComponent<RentetorText>().text}");
+rows[1].GetComponent<LButton>().Click();
+Console.WriteLine($"Click on the second row selects {selection.Object.DisplayName}");
+foreach (var row in rows) Console.WriteLine($"Row {row.GetComponent<RentetorText>().text} selected: {row.GetComponent<BoolTarget>().Value}");
+var selected = selection.Object;
+
+Console.WriteLine("== Character sheet");
+var sheetScreen = new GameObject("SheetScreen");
+sheetScreen.SetActive(false);
+(CharacterSheetUI, RentetorText) NameCard(CharacterReference reference, params SelectableUiElement<CharacterSheet>[] elements)
+{
+	var text = Component<RentetorText>(sheetScreen);
+	var elementList = new List<SelectableUiElement<CharacterSheet>>(elements) { Component<CharacterSheetNameView>(sheetScreen, ("_text", text)) };
+	return (Component<CharacterSheetUI>(sheetScreen, ("_reference", reference), ("_elements", elementList)), text);
+}
+var (previousCard, previousName) = NameCard(null);
+var (nextCard, nextName) = NameCard(null);
+var neighbours = Component<CharacterSheetListNextView>(sheetScreen, ("_list", roster), ("_index", Component<IntTarget>(sheetScreen)), ("_prev", previousCard), ("_next", nextCard), ("_cycle", true));
+var (_, sheetName) = NameCard(selection, neighbours);
+sheetScreen.SetActive(true);
+Console.WriteLine($"{sheetName.text} (previous {previousName.text}, next {nextName.text})");
+
 Console.WriteLine("== Idle animation");
-var selected = picked;
 foreach (var sheet in roster.GetValue)
 {
 	var idle = new MsAnimation("Idle");

@@ -63,3 +63,8 @@ namespace Rentetor.Tools.Localization
 		}
 	}
 }
+
+namespace Rentetor.Tools.Localization
+{
+	public class LocalizeStringValueTarget : ValueTarget.ValueTarget<LocalizedStringHandler> { }
+}
