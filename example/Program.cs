@@ -6,11 +6,14 @@ using Rentetor.ValleLia.Abilities;
 using Rentetor.ValleLia.Characteristics;
 using Rentetor.Tools;
 using Rentetor.Tools.GUI;
+using Rentetor.Tools.Stats;
 using Rentetor.Tools.ValueTarget;
 using Rentetor.ValleLia.Characters;
 using Rentetor.ValleLia.Characters.UI;
 using Rentetor.ValleLia.Weapons;
 using UnityEngine;
+using UnityEngine.AddressableAssets;
+using UnityEngine.UI;
 using Values;
 using static Scene;
 
@@ -24,9 +27,12 @@ Item(commonStats, "_values._pairs", ("Key", movement), ("Value", 4));
 var knightStats = Asset<Stats>("KnightStats");
 Item(knightStats, "_values._pairs", ("Key", health), ("Value", 14));
 
-CharacterSheet Sheet(string id, string displayName, string prefix, Stats overridden = null, string narrationId = null) =>
-	Asset<CharacterSheet>(id, ("_localizedDisplayName._text", displayName), ("_prefix", prefix),
-		("_commonStats", commonStats), ("_overridenStats", overridden), ("_narrationId", narrationId));
+CharacterSheet Sheet(string id, string displayName, string prefix, Stats overridden = null, string narrationId = null)
+{
+	new Sprite { name = prefix + "_portrait" };
+	return Asset<CharacterSheet>(id, ("_localizedDisplayName._text", displayName), ("_prefix", prefix), ("_commonStats", commonStats),
+		("_overridenStats", overridden), ("_narrationId", narrationId), ("_portraitRef", new AssetReferenceAtlasedSprite($"Portraits/{prefix}_portrait.png")));
+}
 
 var roster = Asset<CharacterList>("Roster", ("_value", new List<CharacterSheet>
 {
@@ -98,9 +104,15 @@ sheetScreen.SetActive(false);
 var (previousCard, previousName) = NameCard(null);
 var (nextCard, nextName) = NameCard(null);
 var neighbours = Component<CharacterSheetListNextView>(sheetScreen, ("_list", roster), ("_index", Component<IntTarget>(sheetScreen)), ("_prev", previousCard), ("_next", nextCard), ("_cycle", true));
-var (_, sheetName) = NameCard(selection, neighbours);
+var healthStat = Asset<Statistic>("HealthStat");
+var statTable = Asset<CharacterStatTable>("CharacterStats");
+foreach (var sheet in roster.GetValue) statTable.SetStat(sheet, healthStat, sheet.GetValue(health, null));
+var (portrait, healthShown) = (Component<Image>(sheetScreen), Component<IntTarget>(sheetScreen));
+var (_, sheetName) = NameCard(selection, neighbours,
+	Component<CharacterSheetPortraitView>(sheetScreen, ("_image", portrait), ("_target", Component<SpriteTarget>(sheetScreen))),
+	Component<CharacterSheetStatsView>(sheetScreen, ("_stats", statTable), ("_stat", healthStat), ("_target", healthShown)));
 sheetScreen.SetActive(true);
-Console.WriteLine($"{sheetName.text} (previous {previousName.text}, next {nextName.text})");
+Console.WriteLine($"{sheetName.text} (previous {previousName.text}, next {nextName.text}), portrait {portrait.sprite.name}, health {healthShown.Value}");
 
 Console.WriteLine("== Idle animation");
 foreach (var sheet in roster.GetValue)

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using SmartFormat;
+using SmartFormat.Core.Extensions;
 using SmartFormat.Core.Settings;
 using SmartFormat.Extensions;
 using UnityEngine;
@@ -35,14 +36,17 @@ namespace Rentetor.Tools.Localization
 			.InsertExtension(0, new LocalizableFormatter());
 
 		/// <summary> Replaces each {Name} placeholder by the argument of that name; an ILocalizable argument writes itself. </summary>
+		/// <summary> Adds a smart-string source to the formatter, as Unity's localization settings do with theirs. </summary>
+		public static void RegisterSource(ISource source) => Formatter.AddExtensions(source);
+
 		public static string LFormatSmart<TValue>(this string format, IDictionary<string, TValue> args) => Formatter.Format(format, args);
 
-		private sealed class LocalizableFormatter : SmartFormat.Core.Extensions.IFormatter
+		private sealed class LocalizableFormatter : IFormatter
 		{
 			public string Name { get; set; } = "localizable";
 			public bool CanAutoDetect { get; set; } = true;
 
-			public bool TryEvaluateFormat(SmartFormat.Core.Extensions.IFormattingInfo formattingInfo)
+			public bool TryEvaluateFormat(IFormattingInfo formattingInfo)
 			{
 				if (formattingInfo.CurrentValue is not ILocalizable localizable) return false;
 				localizable.WriteLocalization(new Writer(formattingInfo));
@@ -52,9 +56,9 @@ namespace Rentetor.Tools.Localization
 
 		private sealed class Writer : IUnityFormattingInfo
 		{
-			private readonly SmartFormat.Core.Extensions.IFormattingInfo _info;
+			private readonly IFormattingInfo _info;
 
-			public Writer(SmartFormat.Core.Extensions.IFormattingInfo info) { _info = info; }
+			public Writer(IFormattingInfo info) { _info = info; }
 
 			public void Write(string text)
 			{
@@ -66,5 +70,56 @@ namespace Rentetor.Tools.Localization
 
 namespace Rentetor.Tools.Localization
 {
+	public interface ILocalizationId
+	{
+		string LocalizationId { get; }
+	}
+
+	/// <summary> A persistent variable of a localized string, holding a value. </summary>
+	[Serializable]
+	public class UpdateableVariable<T>
+	{
+		[SerializeField] private T _value;
+
+		public T Value { get => _value; set => _value = value; }
+	}
+
+	/// <summary> Names one variable of a localized string and holds it. </summary>
+	[Serializable]
+	public class LocalizeStringVariable
+	{
+		[SerializeField] private string _name;
+
+		public object Variable { get; internal set; }
+	}
+
+	public static class LocalizeStringVariableExtensions
+	{
+		public static TVariable SafeGetVariable<TVariable>(this LocalizeStringVariable variable) where TVariable : class => variable?.Variable as TVariable;
+
+		public static void SafeSetPersistentVariable(this LocalizeStringVariable variable, object value)
+		{
+			if (variable != null) variable.Variable = value;
+		}
+	}
+
 	public class LocalizeStringValueTarget : ValueTarget.ValueTarget<LocalizedStringHandler> { }
+}
+
+namespace Rentetor.Tools
+{
+	/// <summary> A smart-string source: the selector it is named by gives the table's text for the item being formatted. </summary>
+	[Serializable]
+	public class TextTableSource<TItem, TTable> : SmartFormat.Core.Extensions.ISource where TTable : Tables.Generic.AssetTable<TItem, Localization.LocalizedStringHandler>
+	{
+		[SerializeField] private string _selector;
+		[SerializeField] private TTable _table;
+
+		public bool TryEvaluateSelector(SmartFormat.Core.Extensions.ISelectorInfo selectorInfo)
+		{
+			if (selectorInfo.CurrentValue is not TItem item || selectorInfo.SelectorText != _selector || !_table.TryGetValue(item, out var text)) return false;
+			selectorInfo.Result = text.GetLocalizedString(false);
+			return true;
+		}
+	}
 }

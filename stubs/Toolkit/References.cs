@@ -35,3 +35,8 @@ namespace Rentetor.Tools.References
 		public void Register(UnityEngine.Object owner, Action callback, bool toggle) => Listen(owner, callback, toggle);
 	}
 }
+
+namespace Rentetor.Tools.References
+{
+	public class RectTransformReference : Reference<RectTransform> { }
+}

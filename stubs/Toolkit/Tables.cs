@@ -15,6 +15,8 @@ namespace Rentetor.Tools.Tables.Generic
 		public bool TryGetValue(TKey key, out TValue value) => _entries.TryGetValue(key, out value);
 	}
 
+	public class AtlasedSpriteReferenceTable<TKey> : AssetTable<TKey, UnityEngine.AddressableAssets.AssetReferenceAtlasedSprite> { }
+
 	public class AssetListTable<TKey, TValue> : AssetTable<TKey, List<TValue>>
 	{
 		/// <summary> A pooled copy of the key's list, empty for a missing key. </summary>
@@ -40,4 +42,18 @@ namespace Rentetor.Tools.Tables
 			return text?.GetLocalizedString(false) != null;
 		}
 	}
+}
+
+namespace Rentetor.Tools.Tables
+{
+	/// <summary> A localized text per item of a list asset. </summary>
+	public class ListValueTextTable<TItem, TList> : Generic.AssetTable<TItem, Localization.LocalizedStringHandler> where TList : Values.ListValue<TItem>
+	{
+		[SerializeField] private TList _list;
+	}
+}
+
+namespace Rentetor.Tools.GUI
+{
+	public class ColorTable<TKey> : Tables.Generic.AssetTable<TKey, Color> { }
 }

@@ -16,6 +16,27 @@ namespace Rentetor.Tools.ValueTarget
 
 	public class IntTarget : ValueTarget<int> { }
 
+	public class SpriteTarget : ValueTarget<Sprite> { }
+
+	/// <summary> A bool target (such as "is hovered") that tells its listeners when its value changes. </summary>
+	public class BoolTargetGetter : BoolTarget
+	{
+		private Action<bool> _onChange;
+
+		public override void SetValue(bool value)
+		{
+			if (value == Value) return;
+			base.SetValue(value);
+			_onChange?.Invoke(value);
+		}
+
+		public void Register(UnityEngine.Object owner, Action<bool> callback, bool toggle)
+		{
+			if (toggle) _onChange += callback;
+			else _onChange -= callback;
+		}
+	}
+
 	/// <summary> An index target that hands the item at that index of its list to its view. </summary>
 	public abstract class IntTargetItemFromList<T> : IntTarget
 	{
@@ -47,5 +68,12 @@ namespace Rentetor.Tools.ValueTarget
 		{
 			if (target) target.SetValue(value);
 		}
+
+		public static void SafeSetValueIfChange<T>(this ValueTarget<T> target, T value)
+		{
+			if (target && !EqualityComparer<T>.Default.Equals(target.Value, value)) target.SetValue(value);
+		}
+
+		public static bool SafeGetValue(this BoolTargetGetter getter, bool defaultValue) => getter ? getter.Value : defaultValue;
 	}
 }

@@ -1,0 +1,29 @@
+using System.Collections.Generic;
+using Rentetor.Tools.GUI;
+using Rentetor.Tools.References;
+using UnityEngine;
+
+namespace Rentetor.ValleLia.Abilities
+{
+	/// <summary> Shows a list of abilities, one ability card per item. </summary>
+	public class AbilityListContextView : MonoBehaviour
+	{
+		[SerializeField] private SelectableUI<AbilityContext, Reference<AbilityContext>, AbilityUiElement> _cardPrefab;
+
+		private readonly List<SelectableUI<AbilityContext, Reference<AbilityContext>, AbilityUiElement>> _cards = new();
+
+		/// <summary> Replaces the cards shown by one card per ability. </summary>
+		public void SetItems(IEnumerable<Ability> abilities)
+		{
+			foreach (var card in _cards) Destroy(card.gameObject);
+			_cards.Clear();
+			foreach (var ability in abilities)
+			{
+				var card = Instantiate(_cardPrefab, transform);
+				card.gameObject.SetActive(true);
+				card.SetInstance(new AbilityContext { ability = ability });
+				_cards.Add(card);
+			}
+		}
+	}
+}
