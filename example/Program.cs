@@ -172,3 +172,19 @@ Item(weaponMastery, "_abilities._pairs", ("Key", Asset<Ability>("Duelist")), ("V
 var kit = configs.GetConfig(selected, 1);
 Console.WriteLine($"{kit.kitName}: weapons {string.Join(", ", kit.weapons.Select(w => w.name))}; abilities {string.Join(", ", kit.abilities.Select(a => a.UniqueId))}");
 foreach (var weapon in kit.weapons) Console.WriteLine($"{weapon.name} ({weapon.System.name}): {(weaponMastery.CanUse(weapon, selected, kit.abilities) ? "can use" : "cannot use")}");
+
+Console.WriteLine("== Starting kit selector");
+configs.TryGetStartingConfiguration(selected, out var configuration);
+var kitList = Asset<StartingKitList>("SelectedCharacterKits", ("_value", configuration.kits));
+var kitSelection = Asset<StartingKitReference>("SelectedKit");
+var kitRowPrefab = new GameObject("KitRow");
+kitRowPrefab.SetActive(false);
+var kitRowItem = Component<StartingKitSelectorItem>(kitRowPrefab, ("_view", Component<StartingKitUI>(kitRowPrefab)), ("_button", Component<LButton>(kitRowPrefab)));
+var kitScreen = new GameObject("KitScreen");
+kitScreen.SetActive(false);
+Component<StartingKitSelector>(kitScreen, ("_selected", kitSelection), ("_entries", kitList), ("_pooler._prefab", kitRowItem));
+kitScreen.SetActive(true);
+var kitRows = Enumerable.Range(0, kitScreen.transform.childCount).Select(i => kitScreen.transform.GetChild(i).gameObject).ToList();
+foreach (var row in kitRows) Console.WriteLine($"Kit row: {row.GetComponent<StartingKitUI>().GetInstance().DisplayName}");
+kitRows[1].GetComponent<LButton>().Click();
+Console.WriteLine($"Click on the second kit selects {kitSelection.Object.DisplayName}");
