@@ -2,12 +2,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Rentetor.ValleLia.Abilities;
-using Rentetor.ValleLia.Characteristics;
 using Rentetor.Tools;
 using Rentetor.Tools.GUI;
 using Rentetor.Tools.Stats;
 using Rentetor.Tools.ValueTarget;
+using Rentetor.ValleLia.Abilities;
+using Rentetor.ValleLia.Characteristics;
 using Rentetor.ValleLia.Characters;
 using Rentetor.ValleLia.Characters.UI;
 using Rentetor.ValleLia.Weapons;
@@ -29,7 +29,7 @@ Item(knightStats, "_values._pairs", ("Key", health), ("Value", 14));
 
 CharacterSheet Sheet(string id, string displayName, string prefix, Stats overridden = null, string narrationId = null)
 {
-	new Sprite { name = prefix + "_portrait" };
+	new Sprite { name = prefix + "_portrait" }; // blank placeholder art, which Addressables finds by the portrait's address
 	return Asset<CharacterSheet>(id, ("_localizedDisplayName._text", displayName), ("_prefix", prefix), ("_commonStats", commonStats),
 		("_overridenStats", overridden), ("_narrationId", narrationId), ("_portraitRef", new AssetReferenceAtlasedSprite($"Portraits/{prefix}_portrait.png")));
 }
@@ -139,9 +139,24 @@ for (int tick = 0; tick < 4; tick++)
 }
 animPlayer.StopTick();
 
-Console.WriteLine("== Level-up choices at level 3");
+Console.WriteLine("== Starting kit 1");
 List<Ability> Skills(params string[] ids) => ids.Select(id => Asset<Ability>(id)).ToList();
 var volleyChain = Skills("Volley", "PiercingVolley", "ArrowRain");
+var (bows, blades, knives) = (Asset<WeaponSystem>("Bow"), Asset<WeaponSystem>("Blade"), Asset<WeaponSystem>("Knife"));
+List<WeaponSheet> Weapons(params (string id, WeaponSystem system)[] weapons) => weapons.Select(w => Asset<WeaponSheet>(w.id, ("_system", w.system))).ToList();
+StartingKit Kit(string name, List<WeaponSheet> weapons, List<Ability> abilities) => new() { kitName = name, weapons = weapons, abilities = abilities };
+var configs = Asset<CharacterStartingConfigurationsTable>("StartingConfigurations",
+	("_commonConfig", Kit("Common", Weapons(("Dagger", knives)), new List<Ability>())), ("_debugAdditionalConfig", Kit("Debug", new(), new())));
+var kits = new List<StartingKit> { Kit("Hunter", Weapons(("Longbow", bows)), volleyChain.Take(1).ToList()), Kit("Skirmisher", Weapons(("Shortbow", bows), ("Sabre", blades)), Skills("Feint")) };
+Item(configs, "_entries._pairs", ("Key", selected), ("Value", new CharacterStartingConfiguration { kits = kits }));
+var weaponMastery = Asset<WeaponMasteryTable>("WeaponMastery", ("_common", new List<WeaponSystem> { knives }));
+Item(weaponMastery, "_sheets._pairs", ("Key", selected), ("Value", new List<WeaponSystem> { bows }));
+Item(weaponMastery, "_abilities._pairs", ("Key", Asset<Ability>("Duelist")), ("Value", new List<WeaponSystem> { blades }));
+var kit = configs.GetConfig(selected, 1);
+Console.WriteLine($"{kit.kitName}: weapons {string.Join(", ", kit.weapons.Select(w => w.name))}; abilities {string.Join(", ", kit.abilities.Select(a => a.UniqueId))}");
+foreach (var weapon in kit.weapons) Console.WriteLine($"{weapon.name} ({weapon.System.name}): {(weaponMastery.CanUse(weapon, selected, kit.abilities) ? "can use" : "cannot use")}");
+
+Console.WriteLine("== Level-up choices at level 3");
 var chains = Asset<AbilityDependencyChainsTable>("Chains");
 Item(chains, "_chains", ("_abilities", volleyChain));
 var archery = Asset<AbilityPool>("ArcheryPool", ("_abilities", Skills("QuickShot", "LongShot").Append(volleyChain[0]).ToList()));
@@ -157,21 +172,6 @@ poolsTable.GetAbilityPools(selected).FillChoices(3, owned, chains, 3, new Dictio
 	Asset<WeightModifierPerLevel>("LevelWeights"), new List<Ability>(), choices, out _);
 Console.WriteLine($"{selected.DisplayName} owns {owned[0].UniqueId}");
 foreach (var choice in choices) Console.WriteLine($"{choice.ability.UniqueId} from {choice.pool}{(choice.isOverride ? " (level 3 override)" : "")}");
-
-Console.WriteLine("== Starting kit 1");
-var (bows, blades, knives) = (Asset<WeaponSystem>("Bow"), Asset<WeaponSystem>("Blade"), Asset<WeaponSystem>("Knife"));
-List<WeaponSheet> Weapons(params (string id, WeaponSystem system)[] weapons) => weapons.Select(w => Asset<WeaponSheet>(w.id, ("_system", w.system))).ToList();
-StartingKit Kit(string name, List<WeaponSheet> weapons, List<Ability> abilities) => new() { kitName = name, weapons = weapons, abilities = abilities };
-var configs = Asset<CharacterStartingConfigurationsTable>("StartingConfigurations",
-	("_commonConfig", Kit("Common", Weapons(("Dagger", knives)), new List<Ability>())), ("_debugAdditionalConfig", Kit("Debug", new(), new())));
-var kits = new List<StartingKit> { Kit("Hunter", Weapons(("Longbow", bows)), volleyChain.Take(1).ToList()), Kit("Skirmisher", Weapons(("Shortbow", bows), ("Sabre", blades)), Skills("Feint")) };
-Item(configs, "_entries._pairs", ("Key", selected), ("Value", new CharacterStartingConfiguration { kits = kits }));
-var weaponMastery = Asset<WeaponMasteryTable>("WeaponMastery", ("_common", new List<WeaponSystem> { knives }));
-Item(weaponMastery, "_sheets._pairs", ("Key", selected), ("Value", new List<WeaponSystem> { bows }));
-Item(weaponMastery, "_abilities._pairs", ("Key", Asset<Ability>("Duelist")), ("Value", new List<WeaponSystem> { blades }));
-var kit = configs.GetConfig(selected, 1);
-Console.WriteLine($"{kit.kitName}: weapons {string.Join(", ", kit.weapons.Select(w => w.name))}; abilities {string.Join(", ", kit.abilities.Select(a => a.UniqueId))}");
-foreach (var weapon in kit.weapons) Console.WriteLine($"{weapon.name} ({weapon.System.name}): {(weaponMastery.CanUse(weapon, selected, kit.abilities) ? "can use" : "cannot use")}");
 
 Console.WriteLine("== Starting kit selector");
 configs.TryGetStartingConfiguration(selected, out var configuration);

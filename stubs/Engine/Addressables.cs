@@ -21,7 +21,7 @@ namespace UnityEngine.AddressableAssets
 		public static AsyncOperationHandle<IList<IResourceLocation>> LoadResourceLocationsAsync(object key)
 		{
 			var locations = new List<IResourceLocation>(1);
-			if (Find<Object>(key) != null) locations.Add(new ResourceLocation(key.ToString()));
+			if (Find<Object>(key) != null) locations.Add(new ResourceLocation());
 			return new AsyncOperationHandle<IList<IResourceLocation>>(locations, AsyncOperationStatus.Succeeded);
 		}
 
@@ -39,11 +39,7 @@ namespace UnityEngine.AddressableAssets
 			return default;
 		}
 
-		private sealed class ResourceLocation : IResourceLocation
-		{
-			public ResourceLocation(string primaryKey) { PrimaryKey = primaryKey; }
-			public string PrimaryKey { get; }
-		}
+		private sealed class ResourceLocation : IResourceLocation { }
 	}
 
 	/// <summary> Holds the address of a sprite; its file name is the sprite's name. </summary>
@@ -61,10 +57,7 @@ namespace UnityEngine.AddressableAssets
 
 namespace UnityEngine.ResourceManagement.ResourceLocations
 {
-	public interface IResourceLocation
-	{
-		string PrimaryKey { get; }
-	}
+	public interface IResourceLocation { }
 }
 
 namespace UnityEngine.ResourceManagement.AsyncOperations

@@ -27,7 +27,6 @@ namespace UnityEngine
 		public static implicit operator bool(Object o) => !IsDead(o);
 		public override bool Equals(object other) => other is Object o ? this == o : other is null && _destroyed;
 		public override int GetHashCode() => RuntimeHelpers.GetHashCode(this);
-		public override string ToString() => $"{name} ({GetType().Name})";
 
 		public static void Destroy(Object obj)
 		{

@@ -11,18 +11,8 @@ namespace UnityEngine
 		public bool flipX;
 	}
 
-	public struct Rect
-	{
-		public float x, y, width, height;
-
-		public Rect(float x, float y, float width, float height)
-		{
-			this.x = x;
-			this.y = y;
-			this.width = width;
-			this.height = height;
-		}
-	}
+	/// <summary> The stand-in has no geometry: a rect carries no values. </summary>
+	public struct Rect { }
 
 	public struct Color
 	{
@@ -49,7 +39,6 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static void Log(object message) => Console.WriteLine(message);
 		public static void LogError(object message) => Console.Error.WriteLine(message);
 	}
 

@@ -88,8 +88,6 @@ namespace Rentetor.Tools.Localization
 	[Serializable]
 	public class LocalizeStringVariable
 	{
-		[SerializeField] private string _name;
-
 		public object Variable { get; internal set; }
 	}
 

@@ -294,6 +294,7 @@ namespace Rentetor.Tools
 			return true;
 		}
 
+		/// <summary> False without a live renderer showing a sprite; the stand-in's rect carries no geometry. </summary>
 		public static bool TryGetWorldRect(this SpriteRenderer renderer, out Rect rect)
 		{
 			rect = default;

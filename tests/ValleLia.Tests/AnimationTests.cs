@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using Rentetor.ValleLia.Characters;
 using Rentetor.ValleLia.Characters.Animations;
 using UnityEngine;
@@ -71,7 +72,7 @@ public class AnimationTests
 	}
 
 	[Fact]
-	public void Tables_LoadByTheCharacterPrefix_ThroughAddressables()
+	public async Task Tables_LoadByTheCharacterPrefix_ThroughAddressables()
 	{
 		var table = Table("loaded");
 		var roster = Asset<CharacterList>("Roster", ("_value", new List<CharacterSheet> { Asset<CharacterSheet>("A", ("_prefix", "loaded")) }));
@@ -80,8 +81,8 @@ public class AnimationTests
 		Assert.Equal("loaded", table.Id);
 		Assert.True(CharacterAnimationsTable.Exists("loaded"));
 		Assert.False(CharacterAnimationsTable.Exists("unknown"));
-		Assert.True(CharacterAnimationsTable.ExistsAsyncTask("loaded").Result);
-		Assert.False(CharacterAnimationsTable.ExistsAsyncTask("unknown").Result);
+		Assert.True(await CharacterAnimationsTable.ExistsAsyncTask("loaded"));
+		Assert.False(await CharacterAnimationsTable.ExistsAsyncTask("unknown"));
 
 		var loading = roster.LoadAnimationTables();
 		while (loading.MoveNext()) { }
