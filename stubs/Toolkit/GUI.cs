@@ -282,14 +282,6 @@ namespace Rentetor.Tools
 	}
 }
 
-namespace Rentetor.Tools.Tables
-{
-	public interface IUniqueId
-	{
-		string UniqueId { get; }
-	}
-}
-
 namespace Rentetor.Tools.GUI
 {
 	/// <summary> A list asset with the controller and the selector that show it. </summary>

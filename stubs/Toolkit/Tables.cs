@@ -31,6 +31,11 @@ namespace Rentetor.Tools.Tables.Generic
 
 namespace Rentetor.Tools.Tables
 {
+	public interface IUniqueId
+	{
+		string UniqueId { get; }
+	}
+
 	/// <summary> Maps an id to a localized text, with a default text. </summary>
 	public class IdTextTable : Generic.AssetTable<string, Localization.LocalizedStringHandler>
 	{

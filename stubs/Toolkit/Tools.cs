@@ -22,20 +22,35 @@ namespace Rentetor.Tools
 		}
 	}
 
-	/// <summary> A list lent from a pool; Dispose clears it and gives it back. </summary>
-	public sealed class PoolableList<T> : IDisposable
+	/// <summary> A collection lent from a pool; Dispose clears it and gives it back. </summary>
+	public abstract class PoolableCollection<TSelf, TCollection> : IDisposable where TSelf : PoolableCollection<TSelf, TCollection>, new() where TCollection : new()
 	{
-		private static readonly Stack<PoolableList<T>> Free = new();
+		private static readonly Stack<TSelf> Free = new();
 		private bool _free;
 
-		public List<T> List { get; } = new();
+		protected TCollection Collection { get; } = new();
 
-		public static PoolableList<T> Pool()
+		public static TSelf Pool()
 		{
-			var pooled = Free.Count > 0 ? Free.Pop() : new PoolableList<T>();
+			var pooled = Free.Count > 0 ? Free.Pop() : new TSelf();
 			pooled._free = false;
 			return pooled;
 		}
+
+		protected abstract void Clear();
+
+		public void Dispose()
+		{
+			if (_free) return;
+			_free = true;
+			Clear();
+			Free.Push((TSelf)this);
+		}
+	}
+
+	public sealed class PoolableList<T> : PoolableCollection<PoolableList<T>, List<T>>
+	{
+		public List<T> List => Collection;
 
 		public static PoolableList<T> Pool(out List<T> list)
 		{
@@ -44,29 +59,12 @@ namespace Rentetor.Tools
 			return pooled;
 		}
 
-		public void Dispose()
-		{
-			if (_free) return;
-			_free = true;
-			List.Clear();
-			Free.Push(this);
-		}
+		protected override void Clear() => List.Clear();
 	}
 
-	/// <summary> A dictionary lent from a pool; Dispose clears it and gives it back. </summary>
-	public sealed class PoolableDictionary<TKey, TValue> : IDisposable
+	public sealed class PoolableDictionary<TKey, TValue> : PoolableCollection<PoolableDictionary<TKey, TValue>, Dictionary<TKey, TValue>>
 	{
-		private static readonly Stack<PoolableDictionary<TKey, TValue>> Free = new();
-		private bool _free;
-
-		public Dictionary<TKey, TValue> Dictionary { get; } = new();
-
-		public static PoolableDictionary<TKey, TValue> Pool()
-		{
-			var pooled = Free.Count > 0 ? Free.Pop() : new PoolableDictionary<TKey, TValue>();
-			pooled._free = false;
-			return pooled;
-		}
+		public Dictionary<TKey, TValue> Dictionary => Collection;
 
 		public static PoolableDictionary<TKey, TValue> Pool(out Dictionary<TKey, TValue> dictionary)
 		{
@@ -75,13 +73,7 @@ namespace Rentetor.Tools
 			return pooled;
 		}
 
-		public void Dispose()
-		{
-			if (_free) return;
-			_free = true;
-			Dictionary.Clear();
-			Free.Push(this);
-		}
+		protected override void Clear() => Dictionary.Clear();
 	}
 
 	public static class PoolableExtensions
