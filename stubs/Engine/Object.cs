@@ -175,7 +175,7 @@ namespace UnityEngine
 			}
 			foreach (var child in transform.Children.ToArray())
 			{
-				if (child.gameObject.activeSelf) child.gameObject.Propagate(active);
+				if (!active || child.gameObject.activeSelf) child.gameObject.Propagate(active);
 			}
 		}
 
@@ -263,6 +263,7 @@ namespace UnityEngine
 
 		internal void Enable()
 		{
+			if (_enabled) return;
 			if (!_awake)
 			{
 				_awake = true;

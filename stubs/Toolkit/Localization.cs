@@ -26,20 +26,28 @@ namespace Rentetor.Tools.Localization
 
 	public static class LocalizationExtensions
 	{
+		private static readonly List<ISource> Sources = new();
+
 		private static readonly SmartFormatter Formatter = new SmartFormatter(new SmartSettings
 			{
 				Formatter = new FormatterSettings { ErrorAction = FormatErrorAction.Ignore },
 				Parser = new ParserSettings { ErrorAction = ParseErrorAction.Ignore }
 			})
-			.AddExtensions(new DictionarySource())
+			.AddExtensions(new DictionarySource(), new RegisteredSources())
 			.AddExtensions(new DefaultFormatter())
 			.InsertExtension(0, new LocalizableFormatter());
 
-		/// <summary> Replaces each {Name} placeholder by the argument of that name; an ILocalizable argument writes itself. </summary>
 		/// <summary> Adds a smart-string source to the formatter, as Unity's localization settings do with theirs. </summary>
-		public static void RegisterSource(ISource source) => Formatter.AddExtensions(source);
+		public static void RegisterSource(ISource source) => Sources.Add(source);
 
+		/// <summary> Replaces each {Name} placeholder by the argument of that name; an ILocalizable argument writes itself. </summary>
 		public static string LFormatSmart<TValue>(this string format, IDictionary<string, TValue> args) => Formatter.Format(format, args);
+
+		/// <summary> Asks every registered source, in the order registered. </summary>
+		private sealed class RegisteredSources : ISource
+		{
+			public bool TryEvaluateSelector(ISelectorInfo selectorInfo) => Sources.Exists(source => source.TryEvaluateSelector(selectorInfo));
+		}
 
 		private sealed class LocalizableFormatter : IFormatter
 		{

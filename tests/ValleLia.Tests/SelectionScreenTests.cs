@@ -106,26 +106,23 @@ public class SelectionScreenTests
 	{
 		foreach (var deselect in new[] { true, false })
 		{
-			var go = Inactive("Cards");
-			(CharacterSheetUI, LButton, BoolTarget) SelectableCard(CharacterSheet character)
+			var row = Inactive("Row");
+			var view = Component<CharacterSheetSelectorView>(row, ("_selectedReference", _selected), ("_button", Component<LButton>(row)), ("_isSelected", Component<BoolTarget>(row)), ("_deselectOnReClick", deselect));
+			var ui = Component<CharacterSheetUI>(row, ("_elements", new List<SelectableUiElement<CharacterSheet>> { view }));
+			var list = Inactive("List");
+			Component<CharacterListUIController>(list, ("_characters", _roster), ("_pooler._prefab", Component<CharacterUIController>(row, ("_ui", ui))));
+			T Row<T>(int index) => list.transform.GetChild(index).GetComponent<T>();
+			for (int open = 0; open < 2; open++)
 			{
-				var (button, isSelected) = (Component<LButton>(go), Component<BoolTarget>(go));
-				var view = Component<CharacterSheetSelectorView>(go, ("_selectedReference", _selected), ("_button", button), ("_isSelected", isSelected), ("_deselectOnReClick", deselect));
-				var ui = Component<CharacterSheetUI>(go, ("_elements", new List<SelectableUiElement<CharacterSheet>> { view }));
-				ui.SetInstance(character);
-				return (ui, button, isSelected);
+				list.SetActive(true);
+				Row<LButton>(0).Click();
+				Assert.True(_selected.Object == _knight && Row<BoolTarget>(0).Value && !Row<BoolTarget>(1).Value);
+				Row<LButton>(1).Click();
+				Assert.True(_selected.Object == _mira && !Row<BoolTarget>(0).Value && Row<BoolTarget>(1).Value);
+				Row<LButton>(1).Click();
+				Assert.Equal(deselect ? null : _mira, _selected.Object);
+				list.SetActive(false);
 			}
-			var (_, knightButton, knightSelected) = SelectableCard(_knight);
-			var (_, miraButton, miraSelected) = SelectableCard(_mira);
-			go.SetActive(true);
-
-			knightButton.Click();
-			Assert.True(_selected.Object == _knight && knightSelected.Value && !miraSelected.Value);
-			miraButton.Click();
-			Assert.True(_selected.Object == _mira && !knightSelected.Value && miraSelected.Value);
-			miraButton.Click();
-			Assert.Equal(deselect ? null : _mira, _selected.Object);
-			Object.Destroy(go);
 		}
 	}
 

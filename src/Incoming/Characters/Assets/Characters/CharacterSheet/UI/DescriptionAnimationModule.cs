@@ -59,6 +59,7 @@ namespace Rentetor.ValleLia.Characters.UI
             {
                 return;
             }
+            _currentFrame = 0;
             _image.SafeSetSprite(_anim.Sprites[0]);
             _image.SetNativeSize();
 
