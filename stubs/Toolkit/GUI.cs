@@ -286,10 +286,5 @@ namespace Rentetor.Tools.GUI
 {
 	/// <summary> A list asset with the controller and the selector that show it. </summary>
 	[Serializable]
-	public class ListControllerWrapper<T, TList, TController, TSelector> where TList : ListValue<T>
-	{
-		[SerializeField] private TList _list;
-		[SerializeField] private TController _controller;
-		[SerializeField] private TSelector _selector;
-	}
+	public class ListControllerWrapper<T, TList, TController, TSelector> where TList : ListValue<T> { }
 }

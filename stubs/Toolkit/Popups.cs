@@ -23,13 +23,11 @@ namespace Rentetor.Tools.GUI.Popups
 	}
 
 	/// <summary> A pooled widget that shows one item of a popup. </summary>
-	public abstract class DescriptionModule : MonoBehaviour, IPoolable
+	public abstract class DescriptionModule : MonoBehaviour
 	{
 		public abstract void Process(DescriptionItem descriptionItem);
 
 		public virtual void ResetElement() { }
-
-		public void Prepare() { }
 
 		protected virtual void OnDisable() { }
 	}
@@ -50,7 +48,6 @@ namespace Rentetor.Tools.GUI.Popups
 			{
 				if (!Process(item)) continue;
 				var module = _pooler.Get(popup);
-				module.Prepare();
 				module.Process(item);
 				_shown.Add(module);
 			}

@@ -52,10 +52,7 @@ namespace Rentetor.Tools.Tables
 namespace Rentetor.Tools.Tables
 {
 	/// <summary> A localized text per item of a list asset. </summary>
-	public class ListValueTextTable<TItem, TList> : Generic.AssetTable<TItem, Localization.LocalizedStringHandler> where TList : Values.ListValue<TItem>
-	{
-		[SerializeField] private TList _list;
-	}
+	public class ListValueTextTable<TItem, TList> : Generic.AssetTable<TItem, Localization.LocalizedStringHandler> where TList : Values.ListValue<TItem> { }
 }
 
 namespace Rentetor.Tools.GUI

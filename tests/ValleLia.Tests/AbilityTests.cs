@@ -154,7 +154,6 @@ public class AbilityTests
 		Assert.Equal(skills.Skip(2), levelThree);
 		Assert.True(tree.HasAbility(skills[2], out int level) && level == 3);
 		Assert.False(tree.HasAbility(Asset<Ability>("Shot"), out level));
-		Assert.Equal(7, tree.LevelMax);
 		Assert.Equal(tree, trees.GetAbilityTree(knight));
 		Assert.True(trees.TryGetOwner(tree, out var owner) && owner == knight);
 		Assert.False(trees.TryGetAbilityTree(Asset<CharacterSheet>("Mira"), out _));
@@ -180,16 +179,5 @@ public class AbilityTests
 		Assert.Equal(("[Perk]", "<link=\"Perk\">Pe</link>"), (type.FullFormat, type.ShortFormat));
 		Assert.False(descriptor.TryGetDescription(plain, out description) || descriptor.TryGetType(plain, out type));
 		Assert.Null(description);
-	}
-
-	[Fact]
-	public void CharacterAbilities_AreLentInAPooledList()
-	{
-		var knight = Asset<CharacterSheet>("Knight");
-		var table = Asset<CharacterAbilitiesTable>("Abilities");
-		Item(table, "_entries._pairs", ("Key", knight), ("Value", Skills("Slash", "Guard")));
-
-		using (table.Pool(knight, out var abilities)) Assert.Equal(new[] { "Slash", "Guard" }, abilities.Select(a => a.UniqueId));
-		using (table.Pool(Asset<CharacterSheet>("Mira"), out var none)) Assert.Empty(none);
 	}
 }

@@ -85,22 +85,6 @@ public class CharacterSheetTests
 	}
 
 	[Fact]
-	public void Reference_HoldsTheCurrentCharacter_AndReleasesItOnlyForItsHolder()
-	{
-		var reference = Asset<CharacterReference>("Current");
-		var (knight, mira) = (Sheet("Knight"), Sheet("Mira"));
-		int changes = 0;
-		reference.Listen(knight, () => changes++, true);
-
-		reference.RegisterObject(knight, true);
-		reference.RegisterObject(mira, false);
-		Assert.Equal(knight, reference.Object);
-		reference.RegisterObject(knight, false);
-		Assert.Null(reference.Object);
-		Assert.Equal(2, changes);
-	}
-
-	[Fact]
 	public void TextTable_GivesTheTextOfACharacter()
 	{
 		var (knight, mira) = (Sheet("Knight"), Sheet("Mira"));

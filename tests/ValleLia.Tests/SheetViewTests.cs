@@ -110,7 +110,7 @@ public class SheetViewTests
 		var prefab = new GameObject("AbilityCard");
 		prefab.SetActive(false);
 		var learnable = Component<BoolTarget>(prefab);
-		var cardPrefab = Component<SelectableUI<AbilityContext, Reference<AbilityContext>, AbilityUiElement>>(prefab,
+		var cardPrefab = Component<AbilityContextUI>(prefab,
 			("_elements", new List<SelectableUiElement<AbilityContext>> { Component<ExistInCharacterPoolsAbilityView>(prefab, ("_table", pools), ("_target", learnable)) }));
 		var list = Component<AbilityListContextView>(new GameObject("List"), ("_cardPrefab", cardPrefab));
 		List<bool> Shown() => Enumerable.Range(0, list.transform.childCount).Select(i => list.transform.GetChild(i).GetComponent<BoolTarget>().Value).ToList();

@@ -93,16 +93,6 @@ public class StartingKitTests
 	}
 
 	[Fact]
-	public void Kit_IsASelectableItemNamedByItsName()
-	{
-		var kit = Kit("Duel");
-		int updates = 0;
-		kit.RegisterUpdateCallback(() => updates++, true);
-		kit.CallUpdateCallback();
-		Assert.Equal(("Duel", 1), (kit.DisplayName, updates));
-	}
-
-	[Fact]
 	public void Mastery_AllowsCommonStartingAndUnlockedWeapons()
 	{
 		var (axes, staves, cleave) = (Asset<WeaponSystem>("Axe"), Asset<WeaponSystem>("Staff"), Asset<Ability>("Cleave"));

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Rentetor.Tools.GUI;
-using Rentetor.Tools.References;
 using UnityEngine;
 
 namespace Rentetor.ValleLia.Abilities
@@ -8,9 +6,9 @@ namespace Rentetor.ValleLia.Abilities
 	/// <summary> Shows a list of abilities, one ability card per item. </summary>
 	public class AbilityListContextView : MonoBehaviour
 	{
-		[SerializeField] private SelectableUI<AbilityContext, Reference<AbilityContext>, AbilityUiElement> _cardPrefab;
+		[SerializeField] private AbilityContextUI _cardPrefab;
 
-		private readonly List<SelectableUI<AbilityContext, Reference<AbilityContext>, AbilityUiElement>> _cards = new();
+		private readonly List<AbilityContextUI> _cards = new();
 
 		/// <summary> Replaces the cards shown by one card per ability. </summary>
 		public void SetItems(IEnumerable<Ability> abilities)
