@@ -7,16 +7,11 @@ using Values;
 
 namespace Rentetor.Tools.GUI
 {
-	public interface ISelectable
-	{
-		Sprite Sprite { get; }
-		string DisplayName { get; }
-	}
+	public interface ISelectable { }
 
 	public interface IUpdateable
 	{
 		void RegisterUpdateCallback(Action callback, bool toggle);
-		void CallUpdateCallback();
 	}
 
 	/// <summary> Shows an instance: pushes it to its elements, again when it reports an update, and follows its reference when one is set. </summary>
@@ -231,6 +226,10 @@ namespace Rentetor.Tools.GUI
 			if (fade) fade.Fade(visible);
 		}
 	}
+
+	/// <summary> A list asset with the controller and the selector that show it. </summary>
+	[Serializable]
+	public class ListControllerWrapper<T, TList, TController, TSelector> where TList : ListValue<T> { }
 }
 
 namespace Rentetor.Tools
@@ -280,11 +279,4 @@ namespace Rentetor.Tools
 
 		public void SetText(string value) => text = value;
 	}
-}
-
-namespace Rentetor.Tools.GUI
-{
-	/// <summary> A list asset with the controller and the selector that show it. </summary>
-	[Serializable]
-	public class ListControllerWrapper<T, TList, TController, TSelector> where TList : ListValue<T> { }
 }

@@ -74,14 +74,8 @@ namespace Rentetor.Tools.Localization
 			}
 		}
 	}
-}
 
-namespace Rentetor.Tools.Localization
-{
-	public interface ILocalizationId
-	{
-		string LocalizationId { get; }
-	}
+	public interface ILocalizationId { }
 
 	/// <summary> A persistent variable of a localized string, holding a value. </summary>
 	[Serializable]

@@ -34,9 +34,6 @@ namespace Rentetor.Tools.References
 
 		public void Register(UnityEngine.Object owner, Action callback, bool toggle) => Listen(owner, callback, toggle);
 	}
-}
 
-namespace Rentetor.Tools.References
-{
 	public class RectTransformReference : Reference<RectTransform> { }
 }

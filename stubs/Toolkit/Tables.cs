@@ -31,10 +31,7 @@ namespace Rentetor.Tools.Tables.Generic
 
 namespace Rentetor.Tools.Tables
 {
-	public interface IUniqueId
-	{
-		string UniqueId { get; }
-	}
+	public interface IUniqueId { }
 
 	/// <summary> Maps an id to a localized text, with a default text. </summary>
 	public class IdTextTable : Generic.AssetTable<string, Localization.LocalizedStringHandler>
@@ -47,10 +44,7 @@ namespace Rentetor.Tools.Tables
 			return text?.GetLocalizedString(false) != null;
 		}
 	}
-}
 
-namespace Rentetor.Tools.Tables
-{
 	/// <summary> A localized text per item of a list asset. </summary>
 	public class ListValueTextTable<TItem, TList> : Generic.AssetTable<TItem, Localization.LocalizedStringHandler> where TList : Values.ListValue<TItem> { }
 }

@@ -9,7 +9,6 @@ namespace Rentetor.Tools
 	public interface IPoolable
 	{
 		void Prepare();
-		void ResetElement();
 	}
 
 	public static class StaticPooler<T> where T : class, IPoolable, new()
