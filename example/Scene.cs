@@ -53,7 +53,7 @@ internal static class Scene
 		{
 			foreach (var field in type.GetFields(Fields))
 			{
-				if (field.GetValue(target) != null || field.IsNotSerialized || !(field.IsPublic || field.IsDefined(typeof(SerializeField)))) continue;
+				if (field.GetValue(target) != null || !SerializedFields.IsSerialized(field)) continue;
 				var fieldType = field.FieldType;
 				if (fieldType.IsGenericType && fieldType.GetGenericTypeDefinition() == typeof(List<>)) field.SetValue(target, Activator.CreateInstance(fieldType));
 				else if (fieldType.IsSerializable && fieldType.IsClass && !fieldType.IsAbstract && fieldType != typeof(string))

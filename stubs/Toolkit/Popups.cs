@@ -1,4 +1,5 @@
-// Stand-in for the studio toolkit's popup descriptions (Rentetor.Tools.GUI.Popups): a popup's items and the pooled modules that show them.
+// Stand-in for the studio toolkit's popups (Rentetor.Tools.GUI.Popups): the trigger, a popup's items and the pooled modules that show them.
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -63,5 +64,20 @@ namespace Rentetor.Tools.GUI.Popups
 			}
 			_shown.Clear();
 		}
+	}
+
+	/// <summary> Reports true when its popup opens and false when it closes. </summary>
+	public class PopupTrigger : MonoBehaviour
+	{
+		private Action<bool> _onTrigger;
+
+		public void Listen(Action<bool> callback, bool toggle)
+		{
+			if (toggle) _onTrigger += callback;
+			else _onTrigger -= callback;
+		}
+
+		/// <summary> The popup system opening or closing the popup. </summary>
+		public void Trigger(bool open) => _onTrigger?.Invoke(open);
 	}
 }

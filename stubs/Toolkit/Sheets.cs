@@ -1,4 +1,4 @@
-// Stand-in for the studio toolkit's stats, audio and popup pieces (Rentetor.Tools.Stats, .Audio, .GUI.Popups): they keep and report state, with no sound or popup drawn.
+// Stand-in for the studio toolkit's stats and audio pieces (Rentetor.Tools.Stats, .Audio): they keep and report state, with no sound played.
 using System;
 using System.Collections.Generic;
 using Rentetor.Tools.GUI;
@@ -71,23 +71,5 @@ namespace Rentetor.Tools.Audio
 	{
 		public abstract bool TryGetEvent(out AudioEvent audioEvent);
 		public abstract void FillAllEvents(List<AudioEvent> audioEvents);
-	}
-}
-
-namespace Rentetor.Tools.GUI.Popups
-{
-	/// <summary> Reports true when its popup opens and false when it closes. </summary>
-	public class PopupTrigger : MonoBehaviour
-	{
-		private Action<bool> _onTrigger;
-
-		public void Listen(Action<bool> callback, bool toggle)
-		{
-			if (toggle) _onTrigger += callback;
-			else _onTrigger -= callback;
-		}
-
-		/// <summary> The popup system opening or closing the popup. </summary>
-		public void Trigger(bool open) => _onTrigger?.Invoke(open);
 	}
 }
