@@ -76,6 +76,7 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
 		public TObject Result { get; }
 		public AsyncOperationStatus Status { get; }
 		public bool IsDone => Status != AsyncOperationStatus.None;
+		public bool IsValid() => IsDone;
 		public Task<TObject> Task => System.Threading.Tasks.Task.FromResult(Result);
 
 		public event Action<AsyncOperationHandle<TObject>> Completed

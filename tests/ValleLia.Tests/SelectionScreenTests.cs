@@ -82,7 +82,7 @@ public class SelectionScreenTests
 		var (target, fade, isNull, isKnight) = (Component<LocalizeStringValueTarget>(go), Component<CanvasFade>(go), Component<BoolTarget>(go), Component<BoolTarget>(go));
 		var (sheet, text) = Card(go, _selected,
 			Component<CharacterSheetNameView>(go, ("_target", target)),
-			Component<CharacterSheetNullSheetView>(go, ("_mainGroup", fade), ("_isNull", isNull)),
+			Component<CharacterSheetNullView>(go, ("_mainGroup", fade), ("_isNull", isNull)),
 			Component<CharacterSheetIsSheetView>(go, ("_sheets", new List<CharacterSheet> { _knight }), ("_target", isKnight)),
 			Component<CharacterSheetProxyView>(go, ("_ui", proxied)),
 			Component<CharacterSheetUIBridge>(go, ("_target", bridged)));

@@ -115,7 +115,7 @@ public class SheetViewTests
 		var list = Component<AbilityListContextView>(new GameObject("List"), ("_cardPrefab", cardPrefab));
 		List<bool> Shown() => Enumerable.Range(0, list.transform.childCount).Select(i => list.transform.GetChild(i).GetComponent<BoolTarget>().Value).ToList();
 
-		var card = Card(Component<CharacterSheeAbilitiesTableView>(_go, ("_characterAbilitiesTable", abilities), ("_target", list)));
+		var card = Card(Component<CharacterSheetAbilitiesTableView>(_go, ("_characterAbilitiesTable", abilities), ("_target", list)));
 		Assert.Equal(new[] { true, false }, Shown());
 		card.SetInstance(_mira);
 		Assert.Equal(new[] { false }, Shown());

@@ -52,12 +52,13 @@ public class StartingKitTests
 	public void Configuration_InDemoMode_KeepsOnlyTheDemoKitsInTheirOrder()
 	{
 		var configs = Configs(Kit("Common"), Kit("A"), Kit("B"), Kit("C"));
-		Set(configs, ("_isDemo", Set(Asset<BoolValue>("IsDemo"), ("_value", true))), ("_demoPackages", new List<int> { 2, 0 }));
+		Set(configs, ("_isDemo", Set(Asset<BoolValue>("IsDemo"), ("_value", true))), ("_demoPackages", new List<int> { 2, 5, 0 }));
 
 		Assert.True(configs.TryGetStartingConfiguration(_knight, out var demo));
 		Assert.Equal("C,A", string.Join(",", demo.kits.Select(k => k.kitName)));
 		Assert.True(configs.TryGetStartingKitIndex(_knight, Kit("A"), out int index) && index == 0);
 		Assert.True(configs.TryGetStartingKitIndex(_knight, Kit("C"), out index) && index == 2);
+		Assert.False(configs.TryGetStartingKitIndex(_knight, Kit("B"), out index));
 		Assert.False(configs.TryGetStartingConfiguration(Asset<CharacterSheet>("Mira"), out _));
 	}
 

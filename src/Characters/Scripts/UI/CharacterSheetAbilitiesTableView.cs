@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace Rentetor.ValleLia.Characters.UI
 {
-    class CharacterSheeAbilitiesTableView : CharacterSheetUiElement
+    class CharacterSheetAbilitiesTableView : CharacterSheetUiElement
     {
         [SerializeField] CharacterAbilitiesTable _characterAbilitiesTable;
         [SerializeField] AbilityListContextView _target;

@@ -9,7 +9,7 @@ namespace Rentetor.ValleLia.Characters.UI
     /// Listens when a character is "Null" in a UI. Can be usefull for empty slots.
     /// Can listen to different groups on different status.
     /// </summary>
-    internal class CharacterSheetNullSheetView : CharacterSheetUiElement
+    internal class CharacterSheetNullView : CharacterSheetUiElement
     {
         [SerializeField]
         private CanvasFade  _mainGroup;

@@ -51,6 +51,7 @@ namespace Rentetor.ValleLia.Characters.UI
         {
             if (instance.IsNull())
             {
+                ReleasePortrait();
                 _image.SafeSetSprite(null);
                 _target.SafeSetValueIfChange(null);
                 return;
