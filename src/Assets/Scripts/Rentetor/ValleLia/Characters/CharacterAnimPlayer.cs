@@ -110,7 +110,7 @@ namespace Rentetor.ValleLia.Characters
 		{
 			Loop(anim, flip); 
 			_currentFrameId = (anim == null || !randomiseFirstFrame) ? 0 : UnityEngine.Random.Range(0, anim.Sprites.Count);
-			if (_current != null && !_current.Sprites.IsNullOrEmpty()) _renderer.sprite = _current.Sprites[_currentFrameId];
+			if (randomiseFirstFrame) SkipFrames(0);
 		}
 
 		/// <summary>
