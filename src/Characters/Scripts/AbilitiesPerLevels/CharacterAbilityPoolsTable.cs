@@ -19,7 +19,7 @@ namespace Rentetor.ValleLia.Characters
 
         public AbilityPools GetAbilityPools(CharacterSheet sheet)
         {
-            return _entries.TryGetValue(sheet, out AbilityPools pool) ? pool : null;
+            return _entries.TryGetValue(sheet, out AbilityPools pools) ? pools : null;
         }
 
         public bool TryGetAbilityPools(CharacterSheet sheet, out AbilityPools abilityPools)
@@ -32,12 +32,12 @@ namespace Rentetor.ValleLia.Characters
             return _entries.TryGetValue(sheet, out abilityPools);
         }
         
-        public bool TryGetOwner(AbilityPools tree, out CharacterSheet owner)
+        public bool TryGetOwner(AbilityPools pools, out CharacterSheet owner)
         {
-            IEnumerable<CharacterSheet> owners = _entries.GetKeysWithValue(tree);
+            IEnumerable<CharacterSheet> owners = _entries.GetKeysWithValue(pools);
             if (!owners.IsNullOrEmpty())
             {
-                System.Collections.Generic.IEnumerator<CharacterSheet> enumerator = owners.GetEnumerator();
+                IEnumerator<CharacterSheet> enumerator = owners.GetEnumerator();
                 enumerator.MoveNext();
                 owner = enumerator.Current;
                 return true;

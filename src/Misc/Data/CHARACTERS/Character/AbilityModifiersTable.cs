@@ -14,11 +14,11 @@ namespace Rentetor.ValleLia.Characters
         }
 
         [System.Serializable]
-        private class SerializedCharacterAbilityTreeDictionary : SerializedDictionary<Ability, Modifiers, AbilityModifiers>
+        private class SerializedAbilityModifiersDictionary : SerializedDictionary<Ability, Modifiers, AbilityModifiers>
         {
         }
 
-        [SerializeField] private SerializedCharacterAbilityTreeDictionary _staticEntries;
+        [SerializeField] private SerializedAbilityModifiersDictionary _staticEntries;
 
         public Modifiers GetModifiers(Ability ability) => _staticEntries.TryGetValue(ability, out var mods) ? mods : null;
 
