@@ -82,8 +82,7 @@ namespace Rentetor.ValleLia.Characters
             {
                 using (PoolableDictionary<AbilityPool, int>.Pool(out Dictionary<AbilityPool, int> bonusWeights))
                 {
-                    System.Func<AbilityPool, float> weightSelector = p => p.GetWeight(weightBonuses.SafeGetValue(p));
-                    foreach (AbilityPool newPool in pools) bonusWeights[newPool] = (int) weightSelector(newPool);
+                    foreach (AbilityPool newPool in pools) bonusWeights[newPool] = (int) newPool.GetWeight(weightBonuses.SafeGetValue(newPool));
                     while (!pools.IsNullOrEmpty())
                     {
                         pools.TryRandomDictionary(bonusWeights, out pool, out _);

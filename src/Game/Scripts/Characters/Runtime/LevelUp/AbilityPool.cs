@@ -2,7 +2,6 @@
 
 using Rentetor.ValleLia.Abilities;
 using Rentetor.Tools;
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Values;
@@ -77,9 +76,7 @@ namespace Rentetor.ValleLia.Characters
                 return false;
             }
 
-            Func<Ability, float> param = a => weights.SafeGetValue(a, 0f);
-
-            pick = candidates.Random(param);
+            pick = candidates.Random(a => weights.SafeGetValue(a, 0f));
 
             return pick.IsNotNull();
         }
